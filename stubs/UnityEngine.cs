@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine, its UI and networking, and the ModTool mod loader: not the real ones.
-// It holds only what the mod's scripts and the example call, and plays the engine's part in plain code.
+// Stand-in for the Unity engine (its UI, web requests and player loop) and the ModTool mod loader, not the real
+// ones: only what the mod's scripts and the example call, playing the engine's part in plain code.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,25 +13,11 @@ namespace UnityEngine
     public struct Vector3
     {
         public float x, y, z;
-
-        public Vector3(float x, float y, float z)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-        }
-
-        public override string ToString()
-        {
-            return "(" + x + ", " + y + ", " + z + ")";
-        }
     }
 
     public struct Rect
     {
-        public Rect(float x, float y, float width, float height)
-        {
-        }
+        public Rect(float x, float y, float width, float height) { }
     }
 
     public class Component
@@ -39,20 +25,15 @@ namespace UnityEngine
         [JsonIgnore]
         public GameObject gameObject { get; internal set; }
         [JsonIgnore]
-        public Transform transform { get { return gameObject.transform; } }
+        public Transform transform => gameObject.transform;
 
-        public T GetComponent<T>()
-        {
-            return gameObject.GetComponent<T>();
-        }
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
 
+        // Unity calls its messages on a script even when they are private.
         internal void Call(string method, params object[] args)
         {
             MethodInfo m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (m != null)
-            {
-                m.Invoke(this, m.GetParameters().Length == 0 ? null : args);
-            }
+            m?.Invoke(this, m.GetParameters().Length == 0 ? null : args);
         }
     }
 
@@ -63,20 +44,13 @@ namespace UnityEngine
     public class Transform : Component
     {
         public Vector3 position;
-        private Transform parentTransform;
+        public Transform parent;
 
-        public string name { get { return gameObject.name; } }
-        public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
+        public string name => gameObject.name;
+        public Transform root => parent == null ? this : parent.root;
 
-        public Transform parent
-        {
-            set { parentTransform = value; }
-        }
-
-        public Transform Find(string childName)
-        {
-            return GameObject.scene.Select(g => g.transform).FirstOrDefault(t => t.parentTransform == this && t.name == childName);
-        }
+        public Transform Find(string childName) =>
+            GameObject.scene.Select(g => g.transform).FirstOrDefault(t => t.parent == this && t.name == childName);
     }
 
     public class GameObject
@@ -92,40 +66,24 @@ namespace UnityEngine
             AddComponent<Transform>();
         }
 
-        public Transform transform { get { return GetComponent<Transform>(); } }
+        public Transform transform => GetComponent<Transform>();
 
         public T AddComponent<T>() where T : Component, new()
         {
-            T c = new T();
-            c.gameObject = this;
+            T c = new T { gameObject = this };
             components.Add(c);
             c.Call("Awake");
             c.Call("OnEnable");
             return c;
         }
 
-        public T GetComponent<T>()
-        {
-            return components.OfType<T>().FirstOrDefault();
-        }
+        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-        public Component GetComponent(string typeName)
-        {
-            return components.FirstOrDefault(c => c.GetType().Name == typeName);
-        }
+        public Component GetComponent(string typeName) => components.FirstOrDefault(c => c.GetType().Name == typeName);
 
-        public static GameObject Find(string name)
-        {
-            return scene.FirstOrDefault(g => g.name == name);
-        }
+        public static GameObject Find(string name) => scene.FirstOrDefault(g => g.name == name);
 
-        public void SendMessage(string methodName, object value)
-        {
-            foreach (Component c in components.ToList())
-            {
-                c.Call(methodName, value);
-            }
-        }
+        public void SendMessage(string methodName, object value) => components.ForEach(c => c.Call(methodName, value));
     }
 
     public class MonoBehaviour : Component
@@ -142,13 +100,13 @@ namespace UnityEngine
         }
     }
 
-    // The player loop of the engine: one call is one frame.
+    // The engine's player loop: one call is one frame.
     public static class PlayerLoop
     {
         public static void Frame(float seconds)
         {
             Time.time += seconds;
-            List<MonoBehaviour> behaviours = GameObject.scene.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+            var behaviours = GameObject.scene.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
             var waiting = behaviours.SelectMany(b => b.routines.Select(r => (b, r))).ToList();
             foreach (MonoBehaviour b in behaviours.Where(b => !b.started))
             {
@@ -156,33 +114,19 @@ namespace UnityEngine
                 b.Call("Start");
             }
             behaviours.ForEach(b => b.Call("Update"));
-            foreach (var (b, r) in waiting)
-            {
-                if (!r.MoveNext())
-                {
-                    b.routines.Remove(r);
-                }
-            }
+            waiting.Where(w => !w.r.MoveNext()).ToList().ForEach(w => w.b.routines.Remove(w.r));
             behaviours.ForEach(b => b.Call("OnGUI"));
         }
     }
 
     public class WaitForSeconds
     {
-        public WaitForSeconds(float seconds)
-        {
-        }
-    }
-
-    public class AsyncOperation
-    {
+        public WaitForSeconds(float seconds) { }
     }
 
     public class TooltipAttribute : Attribute
     {
-        public TooltipAttribute(string tooltip)
-        {
-        }
+        public TooltipAttribute(string tooltip) { }
     }
 
     public enum LogType
@@ -204,10 +148,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message)
-        {
-            Application.Log("" + message);
-        }
+        public static void Log(object message) => Application.Log("" + message);
     }
 
     public static class Time
@@ -217,8 +158,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get { return 1920; } }
-        public static int height { get { return 1080; } }
+        public static int width => 1920;
+        public static int height => 1080;
     }
 
     // Nothing is drawn: the text area's text is kept where it can be read.
@@ -226,34 +167,21 @@ namespace UnityEngine
     {
         public static string shownText { get; private set; }
 
-        public static string TextArea(Rect position, string text)
-        {
-            shownText = text;
-            return text;
-        }
+        public static string TextArea(Rect position, string text) => shownText = text;
     }
 
     public static class JsonUtility
     {
-        public static T FromJson<T>(string json)
-        {
-            return JsonConvert.DeserializeObject<T>(json);
-        }
+        public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json);
 
-        public static string ToJson(object obj)
-        {
-            return JsonConvert.SerializeObject(obj);
-        }
+        public static string ToJson(object obj) => JsonConvert.SerializeObject(obj);
     }
 
     public class WWWForm
     {
-        internal List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+        internal Dictionary<string, string> fields = new Dictionary<string, string>();
 
-        public void AddField(string fieldName, string value)
-        {
-            fields.Add(new KeyValuePair<string, string>(fieldName, value));
-        }
+        public void AddField(string fieldName, string value) => fields[fieldName] = value;
     }
 }
 
@@ -276,25 +204,20 @@ namespace UnityEngine.Networking
     {
         private static HttpClient client = new HttpClient();
         private HttpRequestMessage request;
-        public bool isDone;
-        public bool isNetworkError;
+        public bool isDone, isNetworkError;
         public string error;
         public DownloadHandler downloadHandler = new DownloadHandler();
 
-        public static UnityWebRequest Get(string uri)
-        {
-            return new UnityWebRequest { request = new HttpRequestMessage(HttpMethod.Get, uri) };
-        }
+        public static UnityWebRequest Get(string uri) =>
+            new UnityWebRequest { request = new HttpRequestMessage(HttpMethod.Get, uri) };
 
-        public static UnityWebRequest Post(string uri, WWWForm form)
+        public static UnityWebRequest Post(string uri, WWWForm form) => new UnityWebRequest
         {
-            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, uri);
-            request.Content = new FormUrlEncodedContent(form.fields);
-            return new UnityWebRequest { request = request };
-        }
+            request = new HttpRequestMessage(HttpMethod.Post, uri) { Content = new FormUrlEncodedContent(form.fields) }
+        };
 
-        // Sends the request and waits for the answer, so that it is done when this returns.
-        public AsyncOperation SendWebRequest()
+        // Sends the request and waits for the answer, so that the request is done when this returns.
+        public UnityWebRequest SendWebRequest()
         {
             try
             {
@@ -306,13 +229,10 @@ namespace UnityEngine.Networking
                 error = e.Message;
             }
             isDone = true;
-            return new AsyncOperation();
+            return this;
         }
 
-        public void Dispose()
-        {
-            request.Dispose();
-        }
+        public void Dispose() => request.Dispose();
     }
 }
 
