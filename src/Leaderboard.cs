@@ -9,6 +9,8 @@ public class Leaderboard : ModBehaviour
     public string mapIdentity;
     [Tooltip("This is the passcode of your map, please do not forget this. If you get this incorrect, you will not be able to submit new scores.")]
     public string passcode;
+    [Tooltip("The address of the leaderboard server")]
+    public string server = "https://www.leaderboards.example";
     [Tooltip("The GameObject that contains text to modify")]
     public GameObject text;
     [Tooltip("For Debugging only")]
@@ -42,7 +44,7 @@ public class Leaderboard : ModBehaviour
             data.AddField("steam_id", this.getPlayerInfo().steamID);
             data.AddField("name", this.getPlayerInfo().playerName);
             data.AddField("passcode", this.passcode);
-            StartCoroutine(SendTime("https://www.leaderboards.example/submit_descenders_leaderboard_time", data));
+            StartCoroutine(SendTime(this.server + "/submit_descenders_leaderboard_time", data));
         }
         if (!refreshed)
         {
@@ -53,7 +55,7 @@ public class Leaderboard : ModBehaviour
     void RefreshLeaderboard()
     {
         requestSent = false;
-        StartCoroutine(GetRequest("https://www.leaderboards.example/descenders_leaderboards"));
+        StartCoroutine(GetRequest(this.server + "/descenders_leaderboards"));
         this.refreshed = true;
     }
 
@@ -85,7 +87,7 @@ public class Leaderboard : ModBehaviour
                     Debug.Log(text);
                 
                     this.requestSent = false;
-                    LeaderboardData d = JsonUtility.FromJson<LeaderboardData>("{"+ '"' + "Table"+ '"' + ":"+webRequest.downloadHandler.text+"}");
+                    LeaderboardData d = JsonUtility.FromJson<LeaderboardData>(webRequest.downloadHandler.text);
                     for (int i = 0; i < 50; i++) {
                         text.transform.Find(""+i).GetComponent<UnityEngine.UI.Text>().text = (i+1) + ".	";
                     }                

@@ -1,0 +1,11 @@
+// Stand-in for the game's player component, not the real one: the rider's name and steam id under the game's
+// own field names, spelt as Leaderboard.getPlayerInfo spells them.
+using Newtonsoft.Json;
+
+public class PlayerInfoImpact : UnityEngine.MonoBehaviour
+{
+    [JsonProperty("a^sXf\u0083Y")]
+    public string rider;
+    [JsonProperty("r~x\x007fs{n")]
+    public string steamId;
+}
