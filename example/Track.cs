@@ -1,5 +1,4 @@
 // The game's part: lays the map's objects out in code, rides the player through the gates and runs the frames.
-// dotnet run --project example -- SERVER RIDER STEAMID STEP...
 using System;
 using System.Linq;
 using UnityEngine;
@@ -10,10 +9,7 @@ public static class Track
     {
         Lay(args[0], args[1], args[2]);
         Ride(args.Skip(3).ToArray());
-        foreach (string row in Rows())
-        {
-            Console.WriteLine(row);
-        }
+        Console.WriteLine(string.Join("\n", Rows()));
         Vector3 p = GameObject.Find("Player_Human").transform.position;
         Console.WriteLine("Rider at " + p.x + " " + p.y + " " + p.z);
         Console.WriteLine("Console shows:\n" + GUI.shownText);

@@ -1,5 +1,4 @@
-// Stand-in for the game's player component, not the real one: the rider's name and steam id under the game's
-// own field names, spelt as Leaderboard.getPlayerInfo spells them.
+// Stand-in for the game's player component, not the real one: its field names as Leaderboard spells them.
 using Newtonsoft.Json;
 
 public class PlayerInfoImpact : UnityEngine.MonoBehaviour

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine (its UI, web requests and player loop) and the ModTool mod loader, not the real
-// ones: only what the mod's scripts and the example call, playing the engine's part in plain code.
+// Stand-in for the Unity engine and the ModTool mod loader, not the real ones: only what the scripts and example call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,7 +28,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-        // Unity calls its messages on a script even when they are private.
         internal void Call(string method, params object[] args)
         {
             MethodInfo m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
@@ -100,7 +98,6 @@ namespace UnityEngine
         }
     }
 
-    // The engine's player loop: one call is one frame.
     public static class PlayerLoop
     {
         public static void Frame(float seconds)
@@ -116,6 +113,14 @@ namespace UnityEngine
             behaviours.ForEach(b => b.Call("Update"));
             waiting.Where(w => !w.r.MoveNext()).ToList().ForEach(w => w.b.routines.Remove(w.r));
             behaviours.ForEach(b => b.Call("OnGUI"));
+        }
+
+        // Unloads the scene.
+        public static void Clear()
+        {
+            GameObject.scene.SelectMany(g => g.components).ToList().ForEach(c => c.Call("OnDisable"));
+            GameObject.scene.Clear();
+            Time.time = 0f;
         }
     }
 
@@ -137,18 +142,16 @@ namespace UnityEngine
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public static event LogCallback logMessageReceived;
-
-        internal static void Log(string message)
-        {
-            Console.WriteLine(message);
-            logMessageReceived?.Invoke(message, Environment.StackTrace, LogType.Log);
-        }
+        public static LogCallback logMessageReceived;
     }
 
     public static class Debug
     {
-        public static void Log(object message) => Application.Log("" + message);
+        public static void Log(object message)
+        {
+            Console.WriteLine(message);
+            Application.logMessageReceived?.Invoke("" + message, Environment.StackTrace, LogType.Log);
+        }
     }
 
     public static class Time
@@ -158,11 +161,10 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width => 1920;
-        public static int height => 1080;
+        public static int width = 1920, height = 1080;
     }
 
-    // Nothing is drawn: the text area's text is kept where it can be read.
+    // Nothing is drawn: the text shown is kept.
     public static class GUI
     {
         public static string shownText { get; private set; }
@@ -216,7 +218,7 @@ namespace UnityEngine.Networking
             request = new HttpRequestMessage(HttpMethod.Post, uri) { Content = new FormUrlEncodedContent(form.fields) }
         };
 
-        // Sends the request and waits for the answer, so that the request is done when this returns.
+        // Done when it returns.
         public UnityWebRequest SendWebRequest()
         {
             try

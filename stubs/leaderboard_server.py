@@ -9,16 +9,12 @@ rides = []
 
 class Handler(BaseHTTPRequestHandler):
     def do_POST(self):
-        if self.path != '/submit_descenders_leaderboard_time':
-            return self.send_error(404)
         form = parse_qs(self.rfile.read(int(self.headers['Content-Length'])).decode())
         print('posted', json.dumps(form, sort_keys=True), flush=True)
         rides.append((form['time'][0], form['name'][0]))
         self.answer('kept')
 
     def do_GET(self):
-        if self.path != '/descenders_leaderboards':
-            return self.send_error(404)
         best = sorted(rides, key=lambda ride: float(ride[0]))[:50]
         self.answer(json.dumps({'times': [t for t, n in best], 'names': [n for t, n in best]}))
 
