@@ -218,7 +218,7 @@ namespace UnityEngine.Networking
             request = new HttpRequestMessage(HttpMethod.Post, uri) { Content = new FormUrlEncodedContent(form.fields) }
         };
 
-        // Done when it returns.
+        // Sends the request at once: done when this returns.
         public UnityWebRequest SendWebRequest()
         {
             try

@@ -1,5 +1,5 @@
 """Stand-in for the leaderboard web server, not the real one: keeps posted times in memory and checks no key.
-python3 stubs/leaderboard_server.py PORT"""
+python3 stubs/leaderboard_server.py PORT (0 takes a free one)"""
 import json, sys
 from http.server import BaseHTTPRequestHandler, HTTPServer
 from urllib.parse import parse_qs
