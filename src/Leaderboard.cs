@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using ModTool.Interface;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class Leaderboard : ModBehaviour
 {
@@ -39,8 +40,8 @@ public class Leaderboard : ModBehaviour
 
             data.AddField("key", "YOUR_LEADERBOARD_KEY");
             data.AddField("Map Identity", this.mapIdentity);
-            data.AddField("time", "" + (this.endTime - this.startTime));
-            data.AddField("date", "" + Time.time);
+            data.AddField("time", (this.endTime - this.startTime).ToString(CultureInfo.InvariantCulture));
+            data.AddField("date", Time.time.ToString(CultureInfo.InvariantCulture));
             data.AddField("steam_id", this.getPlayerInfo().steamID);
             data.AddField("name", this.getPlayerInfo().playerName);
             data.AddField("passcode", this.passcode);
@@ -93,7 +94,7 @@ public class Leaderboard : ModBehaviour
                     }                
                     for (int i = 0; i < d.times.Count; i++) {
                         text.transform.Find(""+i).GetComponent<UnityEngine.UI.Text>().text += d.names[i]+"		";
-                        text.transform.Find(""+i).GetComponent<UnityEngine.UI.Text>().text +=   convertToDescendersTiming(float.Parse(d.times[i]));
+                        text.transform.Find(""+i).GetComponent<UnityEngine.UI.Text>().text +=   convertToDescendersTiming(float.Parse(d.times[i], CultureInfo.InvariantCulture));
                     }                
                 }
 

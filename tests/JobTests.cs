@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -60,7 +61,8 @@ public class JobTests : IDisposable
     [Fact]
     public void RefreshShowsRidePostedOnce()
     {
-        Track.Ride("start", "65.4", "end", "1", "refresh");
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        Track.Ride("start", "65,4", "end", "1", "refresh");
         Assert.Equal(new[] { "1.\tAnn\t\t01:05:400" }, Track.Rows());
     }
 
