@@ -118,17 +118,17 @@ public class Leaderboard : ModBehaviour
         int second = (int) time;
         time -= second;
         
-        int centisecond = (int) (time*1000f);
+        int millisecond = (int) (time*1000f);
 
         string minuteStr = minute + "";
         string secondStr = second + "";
-        string centisecondStr = centisecond + "";
+        string millisecondStr = millisecond + "";
 
         minuteStr = this.makeNums(minuteStr, 2);
         secondStr = this.makeNums(secondStr, 2);
-        centisecondStr = this.makeNums(centisecondStr, 3);
+        millisecondStr = this.makeNums(millisecondStr, 3);
 
-        string timestr = minuteStr + ":" + secondStr + ":" + centisecondStr;
+        string timestr = minuteStr + ":" + secondStr + ":" + millisecondStr;
 
         return timestr;
     }
