@@ -103,7 +103,7 @@ public class Leaderboard : ModBehaviour
 
     private string makeNums(string time, int size) {
         if (time.Length < size) {
-            return this.makeNums("" + 0 + time, size);
+            return this.makeNums("0" + time, size);
         } else if (time.Length == size) {
             return time;
         } else {
@@ -128,9 +128,7 @@ public class Leaderboard : ModBehaviour
         secondStr = this.makeNums(secondStr, 2);
         millisecondStr = this.makeNums(millisecondStr, 3);
 
-        string timestr = minuteStr + ":" + secondStr + ":" + millisecondStr;
-
-        return timestr;
+        return minuteStr + ":" + secondStr + ":" + millisecondStr;
     }
 
     private class LeaderboardData
@@ -173,8 +171,7 @@ public class Leaderboard : ModBehaviour
         string badJSON = JsonUtility.ToJson(pl);
         badJSON = badJSON.Replace("a^sXf\u0083Y", "playerName");
         badJSON = badJSON.Replace("r~x\x007fs{n", "steamID");
-        Identification i = JsonUtility.FromJson<Identification>(badJSON);
-        return i;
+        return JsonUtility.FromJson<Identification>(badJSON);
 
     }
 }
