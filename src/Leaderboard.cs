@@ -166,8 +166,8 @@ public class Leaderboard : ModBehaviour
 
     private Identification getPlayerInfo()
     {
-        GameObject editedGameObject = GameObject.Find("PlayerInfo_Human");
-        Component pl = editedGameObject.GetComponent("PlayerInfoImpact");
+        GameObject playerInfo = GameObject.Find("PlayerInfo_Human");
+        Component pl = playerInfo.GetComponent("PlayerInfoImpact");
         string badJSON = JsonUtility.ToJson(pl);
         badJSON = badJSON.Replace("a^sXf\u0083Y", "playerName");
         badJSON = badJSON.Replace("r~x\x007fs{n", "steamID");
